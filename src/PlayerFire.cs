@@ -119,7 +119,7 @@ public class PlayerFire : MonoBehaviour {
                             }
                             else if (hit.collider.gameObject.layer == 17) //Explode
                             {
-                                hit.transform.GetComponent<GrenadeExp>().Explode();
+                                hit.transform.GetComponent<Grenade_explosion>().Explode();
                             }
                             else if(hit.collider.gameObject.layer != 18)//if not ether shot
                             {
@@ -162,5 +162,17 @@ public class PlayerFire : MonoBehaviour {
                 break;
         }
 
+    }
+
+    IEnumerator Reload()
+    {
+        _playerASource.PlayOneShot(reloadShotgun);
+        yield return new WaitForSeconds(fireRateShotGun);
+        // The clip fills up to its size from the reserve, as far as that goes.
+        while (shotgunAmmo < shotgunClipSize && shotgunTotAmmo > 0)
+        {
+            shotgunAmmo++;
+            shotgunTotAmmo--;
+        }
     }
 }

@@ -1,0 +1,4 @@
+public class ApplicationModel1
+{
+    public static int showAd;
+}

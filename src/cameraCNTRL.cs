@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class cameraCNTRL : MonoBehaviour
+{
+    public void Died()
+    {
+        enabled = false;
+    }
+}
