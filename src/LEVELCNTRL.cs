@@ -16,9 +16,10 @@ public class LEVELCNTRL : MonoBehaviour
     {
         if (currentWP >= waypointCount)
         {
-            if (PlayerPrefs.GetInt("curLevel") + 1 > PlayerPrefs.GetInt("FirstMonthCompleted"))
+            int day = PlayerPrefs.GetInt("curLevel") + 1;
+            if (day > PlayerPrefs.GetInt("FirstMonthCompleted"))
             {
-                PlayerPrefs.SetInt("FirstMonthCompleted", PlayerPrefs.GetInt("curLevel") + 1);
+                PlayerPrefs.SetInt("FirstMonthCompleted", day);
             }
             levelCompletePanel.SetActive(true);
         }
