@@ -97,6 +97,7 @@ public static class Scenes
         fire.shotgunShot = new AudioClip { name = "shotgun" };
         fire.ak47Shot = new AudioClip { name = "ak47" };
         fire.reloadShotgun = new AudioClip { name = "reloadShotgun" };
+        fire.reload = new AudioClip { name = "reload" };
 
         GameObject buddy = Make("Buddy", 4, 0, 0);
         manager.buddy = buddy;

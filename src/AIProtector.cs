@@ -480,11 +480,11 @@ public class AIProtector : MonoBehaviour
 			this.delFunc = new DelFunc(this.Attack);
 			if (this.speed > 1.7f)
 			{
-				this.anim.SetBool("run", true);
+				this.anim.SetBool("run", false);
 			}
 			else
 			{
-				this.anim.SetBool("walk", true);
+				this.anim.SetBool("walk", false);
 			}
 			this._audiosource.Stop();
 			this.anim.SetBool(this.attackType, true);
@@ -568,7 +568,7 @@ public class AIProtector : MonoBehaviour
 				this.lvlController.WaypointReached();
 			}
 			// A wait happens only when waitMax is positive. WaitInWP parks the state in Idle and
-			// restores Walk when the timer ends.
+			// restores Walk when the timer and any fight begun meanwhile have ended.
 			if (this.waitMax > 0f)
 			{
 				this.waitingCR = this.WaitInWP();
@@ -590,6 +590,12 @@ public class AIProtector : MonoBehaviour
 		}
 		this.delFunc = new DelFunc(this.Idle);
 		yield return new WaitForSeconds((float)UnityEngine.Random.Range(waitMin, waitMax));
+		// A fight begun during the wait is seen through first: Charge clears walk and returns to
+		// Idle once the enemy is gone.
+		while (this.walk || this.enemy)
+		{
+			yield return null;
+		}
 		this.walk = true;
 		if (this.speed > 1.7f)
 		{

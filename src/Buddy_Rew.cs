@@ -35,6 +35,13 @@ public class Buddy_Rew : MonoBehaviour {
         transform.GetChild(0).gameObject.SetActive(true);
     }
 
+    void OnEnable(){
+        // Polling stops with the object, so it starts again if the button is still hidden.
+        if(!GetComponent<Button>().enabled){
+            StartCoroutine(TestAdReadyness());
+        }
+    }
+
     void OnDisable(){
         StopAllCoroutines();
     }

@@ -61,6 +61,7 @@ public class MenuControl : MonoBehaviour
             PlayerPrefs.SetInt("grenades", 1);
             PlayerPrefs.SetString("weapons", "1");
             PlayerPrefs.SetInt("cash", 20);
+            grenAmountShop.text = PlayerPrefs.GetInt("grenades").ToString();
         }
         else
         {

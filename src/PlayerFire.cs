@@ -68,6 +68,13 @@ public class PlayerFire : MonoBehaviour {
             case PlayerControl.Weapon.shotgun:
                 while (true)
                 {
+                    // An empty clip fires nothing and waits for Reload, or for good when no
+                    // reserve is left.
+                    if (shotgunAmmo == 0)
+                    {
+                        yield return null;
+                        continue;
+                    }
                     // Ammo is spent before the shot. Reload starts only when this shot empties the
                     // clip and reserve remains.
                     shotgunAmmo--;
@@ -135,7 +142,16 @@ public class PlayerFire : MonoBehaviour {
                 yield return new WaitForSeconds(0.15f);
                 while (true)
                 {
+                    if (ak47Ammo == 0)
+                    {
+                        yield return null;
+                        continue;
+                    }
                     ak47Ammo--;
+                    if (ak47Ammo == 0 && ak47TotAmmo > 0)
+                    {
+                        StartCoroutine("Reload");
+                    }
                     _playerASource.PlayOneShot(ak47Shot);
                     muzzleFireAK47.Emit(1);
                     dir = aimTarget.forward;
@@ -166,10 +182,16 @@ public class PlayerFire : MonoBehaviour {
 
     IEnumerator Reload()
     {
-        _playerASource.PlayOneShot(reloadShotgun);
+        bool rifle = curWeapon == PlayerControl.Weapon.ak47;
+        _playerASource.PlayOneShot(rifle ? reload : reloadShotgun);
         yield return new WaitForSeconds(fireRateShotGun);
-        // The clip fills up to its size from the reserve, as far as that goes.
-        while (shotgunAmmo < shotgunClipSize && shotgunTotAmmo > 0)
+        // The weapon's clip fills up to its size from its reserve, as far as that goes.
+        while (rifle && ak47Ammo < ak47ClipSize && ak47TotAmmo > 0)
+        {
+            ak47Ammo++;
+            ak47TotAmmo--;
+        }
+        while (!rifle && shotgunAmmo < shotgunClipSize && shotgunTotAmmo > 0)
         {
             shotgunAmmo++;
             shotgunTotAmmo--;

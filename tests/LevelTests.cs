@@ -75,6 +75,20 @@ public class LevelTests : SceneTest
         Assert.Equal(0, GameManager.Instance.lvlController.currentWP);
         Assert.Same(Find("WP1").transform, Protector.curWP);
         Assert.False(Find("LevelComplete").activeSelf);
+
+        // A fight begun during a waypoint wait outlasts the wait and is seen through first.
+        GameManager.isBuddy = true;
+        Level();
+        Protector.SetWaitTime(3, 3);
+        Move("Zombie", 50, 0, 50);
+        Move("Zombie2", 4, 0, 7.5f);
+        Get<BPHealthZpmbie>("Zombie2").health = 4;
+        Move("Buddy", 4, 0, 6);
+        Engine.Run(5);
+        Assert.True(Saw("Buddy: stick False"));
+        Move("Buddy", 4, 0, 12);
+        Engine.Run(0.2f);
+        Assert.Equal(2, GameManager.Instance.lvlController.currentWP);
     }
 
     [Fact]
@@ -117,6 +131,7 @@ public class LevelTests : SceneTest
         Move("Buddy", 8, 0, -2.5f);
         Engine.Run(3.3f);
         Assert.Same(Find("Zombie2").transform, Protector.enemy);
+        Assert.Matches(@"Buddy: walk False\s+\S+ Buddy: stick True", log.ToString());
         Assert.Equal(2 - 1.4f, Get<BPHealthZpmbie>("Zombie2").health, 3);
         Engine.Run(1.5f);
         Assert.Null(Protector.enemy);
@@ -128,20 +143,21 @@ public class LevelTests : SceneTest
     public void ShotgunHitsBleedsReloadsAndSetsOffAGrenade()
     {
         Level();
-        Fire.shotgunTotAmmo = 10;
         Move("Wall", 0, 1.5f, 30);
         Fire.StartFire();
         Assert.Equal(13f, Zombie.health);
         Engine.Run(8);
         Assert.True(Saw("blood(Clone): show") && Saw("groundShot(Clone): show"));
         Assert.True(Saw("PlayerBody: sound reloadShotgun"));
-        // The ninth blast fires from the emptied clip just before Reload fills it up to 8.
-        Assert.Equal(1, Fire.shotgunTotAmmo);
+        Assert.Equal(0, Fire.shotgunTotAmmo);
         Find("Grenade").SetActive(true);
         Move("Grenade", 0, 1.5f, 5);
         Engine.Run(1);
         Assert.False(Find("Grenade").activeSelf);
         Assert.True(Saw("explosion(Clone): show"));
+        // The clip and the 8 in reserve make 16 blasts: none while reloading or once both are out.
+        Engine.Run(8);
+        Assert.Equal(16, Count("PlayerBody: sound shotgun"));
     }
 
     [Fact]
@@ -155,6 +171,11 @@ public class LevelTests : SceneTest
         int rounds = Count("PlayerBody: sound ak47");
         Assert.InRange(rounds, 6, 7);
         Assert.Equal(15 - 1.5f * rounds, Zombie.health, 3);
+        // Held on, the rifle fires its clip, reloads the 50 in reserve once and falls silent.
+        Fire.StartFire();
+        Engine.Run(16);
+        Assert.Equal(100, Count("PlayerBody: sound ak47"));
+        Assert.Equal(1, Count("PlayerBody: sound reload"));
     }
 
     [Fact]
