@@ -113,13 +113,13 @@ public class AIProtector : MonoBehaviour
 		this.attackStart = this.attackStartStick;
 		// Melee damage grows with the saved level: 1.1 at level 0, and 1.1 + 3 * 0.15 = 1.55 at
 		// level 3.
-		this.dama += (float)PlayerPrefs.GetInt("curLevel") * 0.15f;
+		this.dama += PlayerPrefs.GetInt("curLevel") * 0.15f;
 		this._astar = base.GetComponent<Astar_algorithm>();
 		this.isVisual = true;
 		this.moveTarget = this._player;
 		this._transform = base.transform;
 		this.anim = base.GetComponent<Animator>();
-		this.anim.SetFloat("Blend", (float)Random.Range(0, 3));
+		this.anim.SetFloat("Blend", Random.Range(0, 3));
 		// The state tick, the sight check and the target scan run on separate timers. CheckTargets
 		// waits 2 s before its first scan.
 		base.InvokeRepeating("Update2", 0.13f, 0.13f);
@@ -230,8 +230,8 @@ public class AIProtector : MonoBehaviour
 
 	public void SetWaitTime(int min, int max)
 	{
-		this.waitMin = (float)min;
-		this.waitMax = (float)max;
+		this.waitMin = min;
+		this.waitMax = max;
 	}
 
 	public void InterruptWait()
@@ -409,7 +409,7 @@ public class AIProtector : MonoBehaviour
 				{
 					this.anim.SetBool("walk", false);
 				}
-				this.anim.SetFloat("Blend", (float)Random.Range(0, 3));
+				this.anim.SetFloat("Blend", Random.Range(0, 3));
 				this.delFunc = new DelFunc(this.Idle);
 			}
 			// When the player is out of sight, A* pathing takes over. The coroutineRunning flag
@@ -472,7 +472,7 @@ public class AIProtector : MonoBehaviour
 				this.anim.SetBool("walk", false);
 			}
 			this.moveTarget = this._player;
-			this.anim.SetFloat("Blend", (float)Random.Range(0, 3));
+			this.anim.SetFloat("Blend", Random.Range(0, 3));
 			this.delFunc = new DelFunc(this.Idle);
 		}
 		else if (this.targetDist < this.attackRange)
@@ -589,7 +589,7 @@ public class AIProtector : MonoBehaviour
 			this.anim.SetBool("walk", false);
 		}
 		this.delFunc = new DelFunc(this.Idle);
-		yield return new WaitForSeconds((float)UnityEngine.Random.Range(waitMin, waitMax));
+		yield return new WaitForSeconds(Random.Range(waitMin, waitMax));
 		// A fight begun during the wait is seen through first: Charge clears walk and returns to
 		// Idle once the enemy is gone.
 		while (this.walk || this.enemy)
@@ -733,12 +733,12 @@ public class AIProtector : MonoBehaviour
 				// The aim direction is scaled by accuracy before the random offsets are added, so
 				// a larger accuracy makes the same spread matter less. For example, at 20 a
 				// sideways offset of 0.5 deflects the shot by roughly 1.4 degrees.
-				this.dir = (this.enemy.position + Vector3.up * 1.3f - this.aimTarget.position).normalized * (float)this.accuracy + Vector3.up * Random.Range(this.minAccY, this.maxAccY) + Vector3.right * Random.Range(this.minAccX, this.maxAccX);
+				this.dir = (this.enemy.position + Vector3.up * 1.3f - this.aimTarget.position).normalized * this.accuracy + Vector3.up * Random.Range(this.minAccY, this.maxAccY) + Vector3.right * Random.Range(this.minAccX, this.maxAccX);
 				Instantiate(this.sniperbullet, this.aimTarget.position, Quaternion.LookRotation(this.dir));
 			}
 			else
 			{
-				this.dir = (this.enemy.position + Vector3.up * 1.3f - this.aimTarget.position).normalized * (float)this.accuracy + Vector3.up * Random.Range(this.minAccY, this.maxAccY) + Vector3.right * Random.Range(this.minAccX, this.maxAccX);
+				this.dir = (this.enemy.position + Vector3.up * 1.3f - this.aimTarget.position).normalized * this.accuracy + Vector3.up * Random.Range(this.minAccY, this.maxAccY) + Vector3.right * Random.Range(this.minAccX, this.maxAccX);
 				ObjectPoolController.Instance.GiveBulletLineFriend(this.aimTarget.position, Quaternion.LookRotation(this.dir));
 			}
 			this.muzzle.Emit(1);

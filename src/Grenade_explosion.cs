@@ -23,7 +23,7 @@ public class Grenade_explosion : MonoBehaviour {
 	{
 		_rbody.isKinematic = false;
 		// Invoke looks Explode up by name, so renaming it breaks detonation.
-		Invoke("Explode", (float)time);
+		Invoke("Explode", time);
 	}
 	
 	public  void Explode(){
