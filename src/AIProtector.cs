@@ -221,7 +221,7 @@ public class AIProtector : MonoBehaviour
 
 		// Only reacts when the transform passed in is this object's parent, i.e. the companion
 		// itself.
-		if ((t) == (base.transform.parent))
+		if (t == base.transform.parent)
 		{
 			base.StopAllCoroutines();
 			base.enabled = false;
@@ -455,7 +455,6 @@ public class AIProtector : MonoBehaviour
 			}
 			yield return this.astarWait;
 		}
-		yield break;
 	}
 
 	private void Charge()
@@ -606,7 +605,6 @@ public class AIProtector : MonoBehaviour
 			this.anim.SetBool("walk", true);
 		}
 		this.delFunc = new DelFunc(this.Walk);
-		yield break;
 	}
 
 	private void Update()
@@ -621,9 +619,9 @@ public class AIProtector : MonoBehaviour
 				// the swing.
 				if ((enemy.position - _transform.position).sqrMagnitude < 6.3f)
 				{
-					Instantiate(this.bloods[0], enemy.position + Vector3.up, UnityEngine.Random.rotation);
-					enemy.root.GetComponent<BPHealthZpmbie>().DecreaseHealthBuddy(this.dama, 0.17f, (this._transform.forward * 2f + UnityEngine.Random.Range(-1.5f, 1.5f) * this._transform.right).normalized, 1);
-					this._audiosource.PlayOneShot(this.hits[UnityEngine.Random.Range(0, this.hits.Length)]);
+					Instantiate(this.bloods[0], enemy.position + Vector3.up, Random.rotation);
+					enemy.root.GetComponent<BPHealthZpmbie>().DecreaseHealthBuddy(this.dama, 0.17f, (this._transform.forward * 2f + Random.Range(-1.5f, 1.5f) * this._transform.right).normalized, 1);
+					this._audiosource.PlayOneShot(this.hits[Random.Range(0, this.hits.Length)]);
 				}
 			}
 			// The timer is re-armed even when no hit lands, so the strike rhythm stays steady
@@ -693,7 +691,7 @@ public class AIProtector : MonoBehaviour
 					this.distance = this.targetDist;
 				}
 			}
-			if (!(this.closest == null))
+			if (this.closest != null)
 			{
 				this.enemy = this.closest;
 				this.isVisual = true;
@@ -768,7 +766,6 @@ public class AIProtector : MonoBehaviour
 			this.firing = false;
 		}
 		this.CheckTargets();
-		yield break;
 	}
 
 	private void LookTarget()

@@ -49,9 +49,6 @@ public class MenuControl : MonoBehaviour
 
 
 
-        if (PlayerPrefs.HasKey("cash"))
-        {
-        }
         aSource = Camera.main.GetComponent<AudioSource>();
         // The "grenades" key marks a save that already exists. A fresh save gets 1 grenade, weapon
         // list "1" and 20 cash. compLevels then stays 0, so the grenade price keeps its Inspector
