@@ -108,7 +108,7 @@ public class AIProtector : MonoBehaviour
 
 	void Start()
 	{
-		this.attackType = "stick";
+		this.attackType = ATTACK_STICK;
 		this.attackRate = this.attackRateStick;
 		this.attackStart = this.attackStartStick;
 		// Melee damage grows with the saved level: 1.1 at level 0, and 1.1 + 3 * 0.15 = 1.55 at
