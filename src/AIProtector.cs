@@ -85,7 +85,7 @@ public class AIProtector : MonoBehaviour
 	private int indx;
 	private bool coroutineRunning;
 	private Transform moveTarget;
-	private IEnumerator aStartCR;
+	private IEnumerator aStarCR;
 	[SerializeField]
 	private float attackRange = 4f;
 	private float attackRateStick = 0.9f;
@@ -104,7 +104,7 @@ public class AIProtector : MonoBehaviour
 	public float damageDoubleknife = 15f;
 	public float damageSledge = 25f;
 	private float attackRate = 1.3f;
-	private float dama = 1.1f;
+	private float meleeDamage = 1.1f;
 
 	void Start()
 	{
@@ -113,7 +113,7 @@ public class AIProtector : MonoBehaviour
 		this.attackStart = this.attackStartStick;
 		// Melee damage grows with the saved level: 1.1 at level 0, and 1.1 + 3 * 0.15 = 1.55 at
 		// level 3.
-		this.dama += PlayerPrefs.GetInt("curLevel") * 0.15f;
+		this.meleeDamage += PlayerPrefs.GetInt("curLevel") * 0.15f;
 		this._astar = base.GetComponent<Astar_algorithm>();
 		this.isVisual = true;
 		this.moveTarget = this._player;
@@ -291,8 +291,8 @@ public class AIProtector : MonoBehaviour
 				}
 				else
 				{
-					this.aStartCR = this.UpdateTrack(this._player);
-					base.StartCoroutine(this.aStartCR);
+					this.aStarCR = this.UpdateTrack(this._player);
+					base.StartCoroutine(this.aStarCR);
 					this.delFunc = new DelFunc(this.WPWalking);
 				}
 			}
@@ -305,7 +305,7 @@ public class AIProtector : MonoBehaviour
 		{
 			if (this.coroutineRunning)
 			{
-				base.StopCoroutine(this.aStartCR);
+				base.StopCoroutine(this.aStarCR);
 				this.coroutineRunning = false;
 			}
 			if (this.speed > 1.7f)
@@ -322,7 +322,7 @@ public class AIProtector : MonoBehaviour
 		{
 			if (this.coroutineRunning)
 			{
-				base.StopCoroutine(this.aStartCR);
+				base.StopCoroutine(this.aStarCR);
 				this.coroutineRunning = false;
 			}
 			if (!this.enemy)
@@ -356,7 +356,7 @@ public class AIProtector : MonoBehaviour
 		{
 			if (this.coroutineRunning)
 			{
-				base.StopCoroutine(this.aStartCR);
+				base.StopCoroutine(this.aStarCR);
 				this.coroutineRunning = false;
 			}
 			if (!this.enemy)
@@ -381,7 +381,7 @@ public class AIProtector : MonoBehaviour
 		{
 			if (this.coroutineRunning)
 			{
-				base.StopCoroutine(this.aStartCR);
+				base.StopCoroutine(this.aStarCR);
 				this.coroutineRunning = false;
 			}
 			if (this.speed > 1.7f)
@@ -416,8 +416,8 @@ public class AIProtector : MonoBehaviour
 			// keeps a single path updater alive at a time.
 			if (!this.isVisual && !this.coroutineRunning)
 			{
-				this.aStartCR = this.UpdateTrack(this._player);
-				base.StartCoroutine(this.aStartCR);
+				this.aStarCR = this.UpdateTrack(this._player);
+				base.StartCoroutine(this.aStarCR);
 				if (this.speed > 1.7f)
 				{
 					this.anim.SetBool("run", true);
@@ -620,7 +620,7 @@ public class AIProtector : MonoBehaviour
 				if ((enemy.position - _transform.position).sqrMagnitude < 6.3f)
 				{
 					Instantiate(this.bloods[0], enemy.position + Vector3.up, Random.rotation);
-					enemy.root.GetComponent<BPHealthZpmbie>().DecreaseHealthBuddy(this.dama, 0.17f, (this._transform.forward * 2f + Random.Range(-1.5f, 1.5f) * this._transform.right).normalized, 1);
+					enemy.root.GetComponent<BPHealthZpmbie>().DecreaseHealthBuddy(this.meleeDamage, 0.17f, (this._transform.forward * 2f + Random.Range(-1.5f, 1.5f) * this._transform.right).normalized, 1);
 					this._audiosource.PlayOneShot(this.hits[Random.Range(0, this.hits.Length)]);
 				}
 			}
@@ -772,11 +772,11 @@ public class AIProtector : MonoBehaviour
 	{
 		if (this.moveTarget)
 		{
-			Vector3 eulerAngles = Quaternion.LookRotation(this.moveTarget.position - this._transform.position).eulerAngles;
-			Vector3 eulerAngles2 = this._transform.rotation.eulerAngles;
+			Vector3 targetAngles = Quaternion.LookRotation(this.moveTarget.position - this._transform.position).eulerAngles;
+			Vector3 angles = this._transform.rotation.eulerAngles;
 			// Turns only around the vertical axis, keeping pitch and roll. Rotation is smoothed
 			// and capped at maxRotSpeed.
-			this._transform.rotation = Quaternion.Euler(eulerAngles2.x, Mathf.SmoothDampAngle(eulerAngles2.y, eulerAngles.y, ref this.velocity, this.minTime, this.maxRotSpeed), eulerAngles2.z);
+			this._transform.rotation = Quaternion.Euler(angles.x, Mathf.SmoothDampAngle(angles.y, targetAngles.y, ref this.velocity, this.minTime, this.maxRotSpeed), angles.z);
 		}
 	}
 

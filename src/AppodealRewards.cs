@@ -87,8 +87,8 @@ public class AppodealRewards : MonoBehaviour {
     void RandomizeReward(){
         // The upper bound is exclusive, so this gives 0 to 3: 3 grenades one time in four,
         // otherwise 2.
-        int ra = Random.Range(0,4);
-        if(ra==1){
+        int roll = Random.Range(0,4);
+        if(roll==1){
             grenButText.text = "Watch a video and get 3 grenades!";
             rewGrens = 3;
         }

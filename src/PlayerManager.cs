@@ -43,9 +43,9 @@ public class PlayerManager : MonoBehaviour {
     /// Health always drops. The hurt sound and animation play at most once per 0.5 s, and only
     /// while alive.
     /// </summary>
-    public void InjectDamage(Vector3 enemy, float dama)
+    public void InjectDamage(Vector3 enemy, float damage)
     {
-        health -= dama;
+        health -= damage;
 
         if (health>0 && Time.time > hitTime)
         {
