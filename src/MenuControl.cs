@@ -58,13 +58,12 @@ public class MenuControl : MonoBehaviour
             PlayerPrefs.SetInt("grenades", 1);
             PlayerPrefs.SetString("weapons", "1");
             PlayerPrefs.SetInt("cash", 20);
-            grenAmountShop.text = PlayerPrefs.GetInt("grenades").ToString();
         }
         else
         {
             compLevels = PlayerPrefs.GetInt("FirstMonthCompleted");
-            grenAmountShop.text = PlayerPrefs.GetInt("grenades").ToString();
         }
+        grenAmountShop.text = PlayerPrefs.GetInt("grenades").ToString();
         // This runs after seeding, so a first run shows the 20 just written.
         cashText.text = "Cash: " + PlayerPrefs.GetInt("cash") + " $";
         AdjustGrenPrize();
